@@ -39,7 +39,7 @@ namespace EvroTra
                 }
                 else
                 {
-                    return "Windows8/10 32bit......不能/勉強";
+                    return "Windows8/10 32bit.......不能/勉強";
                 }
             }
             else if (os.Major == 10)
