@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Management;
 using System.Text.RegularExpressions;
 
@@ -77,10 +78,12 @@ namespace EvroTra
             var sArr = Regex.Split(sText, @" ",
                             RegexOptions.IgnoreCase);
 
-            string hz = sArr[5];
+            // The clock speed is the word that ends in "GHz"; a name without one is not rated excellent.
+            string hz = Array.Find(sArr, s => s.EndsWith("GHz")) ?? "";
             hz = hz.Replace("GHz", "");
             string ret = name;
-            if (Convert.ToDouble(hz) >= 2.6)
+            double ghz;
+            if (double.TryParse(hz, NumberStyles.Float, CultureInfo.InvariantCulture, out ghz) && ghz >= 2.6)
             {
                 ret += ".......優良";
             }
@@ -100,17 +103,19 @@ namespace EvroTra
             ManagementObjectCollection moc = mc.GetInstances();
 
             ManagementObjectSearcher mos = new ManagementObjectSearcher("Select * from Win32_VideoController");
+            ManagementObjectCollection adapters = mos.Get();
             int n = 0;
 
-            foreach (ManagementObject mo in mos.Get())
+            foreach (ManagementObject mo in adapters)
             {
                 n = n + 1;
                 name = name + mo["Name"].ToString() + " ";
-                // AdapterRAM is overwritten each pass, so only the last adapter's memory is rated,
-                // while every adapter's name is concatenated.
-                memory = Convert.ToDouble(mo["AdapterRAM"]);
+                // Every adapter's name is concatenated, and the largest adapter memory is rated.
+                memory = Math.Max(memory, Convert.ToDouble(mo["AdapterRAM"]));
             }
 
+            adapters.Dispose();
+            mos.Dispose();
             moc.Dispose();
             mc.Dispose();
 
@@ -157,6 +162,8 @@ namespace EvroTra
             {
                 value = wmi["TotalVisibleMemorySize"].ToString();
             }
+            results.Dispose();
+            searcher.Dispose();
 
             // TotalVisibleMemorySize is in kilobytes; dividing twice gives GiB, e.g. 16690872 KB
             // is about 15.9 and rounds up to 16, rated excellent.
