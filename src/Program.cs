@@ -64,22 +64,20 @@ namespace EvroTra
         {
             string name = "";
 
-            var mo = new ManagementObjectSearcher("Select * from Win32_Processor");
-            foreach (var o in mo.Get())
+            var searcher = new ManagementObjectSearcher("Select * from Win32_Processor");
+            foreach (var obj in searcher.Get())
             {
-                var obj = (ManagementObject)o;
                 // With several processors, only the last one's name is kept.
                 name = obj["Name"].ToString();
             }
 
-            mo.Dispose();
+            searcher.Dispose();
 
-            string sText = name;
-            var sArr = Regex.Split(sText, @" ",
+            var words = Regex.Split(name, @" ",
                             RegexOptions.IgnoreCase);
 
             // The clock speed is the word that ends in "GHz"; a name without one is not rated excellent.
-            string hz = Array.Find(sArr, s => s.EndsWith("GHz")) ?? "";
+            string hz = Array.Find(words, s => s.EndsWith("GHz")) ?? "";
             hz = hz.Replace("GHz", "");
             string ret = name;
             double ghz;
