@@ -97,16 +97,11 @@ namespace EvroTra
             string name = "";
             Double memory = 0;
 
-            ManagementClass mc = new ManagementClass("Win32_VideoController");
-            ManagementObjectCollection moc = mc.GetInstances();
-
             ManagementObjectSearcher mos = new ManagementObjectSearcher("Select * from Win32_VideoController");
             ManagementObjectCollection adapters = mos.Get();
-            int n = 0;
 
             foreach (ManagementObject mo in adapters)
             {
-                n = n + 1;
                 name = name + mo["Name"].ToString() + " ";
                 // Every adapter's name is concatenated, and the largest adapter memory is rated.
                 memory = Math.Max(memory, Convert.ToDouble(mo["AdapterRAM"]));
@@ -114,8 +109,6 @@ namespace EvroTra
 
             adapters.Dispose();
             mos.Dispose();
-            moc.Dispose();
-            mc.Dispose();
 
 
             string shortName = name;

@@ -41,25 +41,6 @@ namespace System.Management
         }
     }
 
-    public class ManagementClass
-    {
-        private readonly string className;
-
-        public ManagementClass(string path)
-        {
-            className = path;
-        }
-
-        public ManagementObjectCollection GetInstances()
-        {
-            return new ManagementObjectCollection(className);
-        }
-
-        public void Dispose()
-        {
-        }
-    }
-
     public class ManagementObjectCollection : IEnumerable<ManagementObject>
     {
         private readonly List<ManagementObject> instances = new List<ManagementObject>();
