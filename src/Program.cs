@@ -144,8 +144,8 @@ namespace EvroTra
 
         private static string GetRAM()
         {
-            var ram = new ObjectQuery("SELECT * FROM Win32_OperatingSystem");
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher(ram);
+            var query = new ObjectQuery("SELECT * FROM Win32_OperatingSystem");
+            ManagementObjectSearcher searcher = new ManagementObjectSearcher(query);
             ManagementObjectCollection results = searcher.Get();
 
             string value = "";
@@ -158,21 +158,21 @@ namespace EvroTra
 
             // TotalVisibleMemorySize is in kilobytes; dividing twice gives GiB, e.g. 16690872 KB
             // is about 15.9 and rounds up to 16, rated excellent.
-            Double dd = Convert.ToDouble(value) / 1024 / 1024;
-            dd = Convert.ToInt16(Math.Ceiling(dd));
+            Double memory = Convert.ToDouble(value) / 1024 / 1024;
+            memory = Convert.ToInt16(Math.Ceiling(memory));
 
             // Under 8 GiB is rated as unable, 8 to 15 as normal, and 16 or more as excellent.
-            if (dd >= 8 && dd < 16)
+            if (memory >= 8 && memory < 16)
             {
-                value = "RAM " + dd.ToString() + "G.......普通";
+                value = "RAM " + memory.ToString() + "G.......普通";
             }
-            else if (dd >= 16)
+            else if (memory >= 16)
             {
-                value = "RAM " + dd.ToString() + "G.......優良";
+                value = "RAM " + memory.ToString() + "G.......優良";
             }
             else
             {
-                value = "RAM " + dd.ToString() + "G.......不能";
+                value = "RAM " + memory.ToString() + "G.......不能";
             }
             return value;
         }
